@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AquariumModel : MonoBehaviour {
+
+    public int _texIndex;
+    public bool _isDownLoaded;
+    public bool _isUpdate;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using XHFrameWork;
+
+/// <summary>
+/// Empty component with no members.
+/// </summary>
+public class Helper : MonoBehaviour 
+{
+	
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class Pool : MonoBehaviour
+{
+    GameObject[] ObjectPool;
+
+    GameObject ObjectToPool;
+
+    /// <summary>
+    /// A zero count makes GetObject always return null; a negative count throws OverflowException.
+    /// </summary>
+    public void CreatePool(GameObject ObjectToPool, int numberOfObjects)
+    {
+        ObjectPool = new GameObject[numberOfObjects];
+        this.ObjectToPool = ObjectToPool;
+        for (var i = 0; i < ObjectPool.Length; i++)
+        {
+            ObjectPool[i] = Instantiate(ObjectToPool) as GameObject;
+            ObjectPool[i].SetActive(false);
+        }
+    }
+
+    public GameObject GetObject()
+    {
+        for (int i = 0; i < ObjectPool.Length; i++)
+        {
+            if (ObjectPool[i])
+            {
+                if (!ObjectPool[i].activeSelf)
+                {
+                    ObjectPool[i].SetActive(true);
+                    return ObjectPool[i];
+                }
+            }
+            else
+            {
+                // A destroyed slot is refilled inactive, but the loop has moved past it, so only a
+                // later call can hand it out.
+                ObjectPool[i] = Instantiate(ObjectToPool) as GameObject;
+                ObjectPool[i].SetActive(false);
+            }
+        }
+        // Null when every slot is active.
+        return null;
+    }
+}

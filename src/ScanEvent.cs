@@ -1,0 +1,22 @@
+using IxsaLin;
+using UnityEngine;
+using UnityEngine.UI;
+
+using ZXing;
+
+
+public class ScanEvent : MonoBehaviour 
+{
+    public Button m_closeScanOnClick;
+
+	void Start () 
+    {
+        m_closeScanOnClick = transform.Find("Panel/btn_closeWinScan").GetComponent<Button>();
+        m_closeScanOnClick.onClick.AddListener(closeScanOnClick);
+    }
+    public void closeScanOnClick()
+    {
+		// Closing the scanner always returns to the identify window, closing all others.
+		Singleton<UIManager>.Instance.OpenUICloseOthers(EnumUIType.IdentifyWin);
+    }
+}
