@@ -13,9 +13,9 @@ using DataTable;
 public class GetDataInfo : MonoSingleton<GetDataInfo>
 {
     private string abName;
-    private string m_requestResourceInfoUrl = "http://203.0.113.10/Api/Source/getSources";
-    private string m_requestDownLoadFileUrl = "http://203.0.113.10/Api/Source/downloadSource";
-    private string m_requestDownLoadCallback = "http://203.0.113.10/Api/Source/installOK";
+    public string m_requestResourceInfoUrl = "http://203.0.113.10/Api/Source/getSources";
+    public string m_requestDownLoadFileUrl = "http://203.0.113.10/Api/Source/downloadSource";
+    public string m_requestDownLoadCallback = "http://203.0.113.10/Api/Source/installOK";
 
     public string m_additiveAbPath = string.Empty;
 

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using IxsaLin;
+using XHFrameWork;
 /// <summary>
 /// 简介页面处理事件
 /// </summary>

@@ -1,4 +1,4 @@
-using IxsaLin;
+using XHFrameWork;
 using UnityEngine;
 using UnityEngine.UI;
 using ZXing;

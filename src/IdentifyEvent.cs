@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using IxsaLin;
+using XHFrameWork;
 using UnityEngine.UI;
 /// <summary>
 /// The recognition screen. It holds the toolbar, the focus frames, the intro popup and the photo
@@ -112,7 +112,7 @@ public class IdentifyEvent : BaseUI
 
 
     // 消息响应
-    void UpdateFocusFrame(IxsaLin.Message message)
+    void UpdateFocusFrame(XHFrameWork.Message message)
     {
         // The message must carry bool values under "FocusFrame", "IsPaint" and "IsCheck". A
         // missing key or a non-bool value throws on the cast.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using IxsaLin;
+using XHFrameWork;
 /// <summary>
 /// 进度条处理事件
 /// </summary>

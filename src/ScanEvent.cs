@@ -1,4 +1,4 @@
-using IxsaLin;
+using XHFrameWork;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,6 +13,7 @@ public class ScanEvent : MonoBehaviour
     {
         m_closeScanOnClick = transform.Find("Panel/btn_closeWinScan").GetComponent<Button>();
         m_closeScanOnClick.onClick.AddListener(closeScanOnClick);
+        StartCoroutine(MonoSingleton<QRWebCam>.instance.ShowScanWin());
     }
     public void closeScanOnClick()
     {

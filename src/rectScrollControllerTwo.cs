@@ -56,7 +56,7 @@ public class rectScrollControllerTwo : MonoBehaviour, IBeginDragHandler, IEndDra
     }
     private void Awake()
     {
-        Server.CurrentUIPanels = "card";
+        Server.CurrentUIPanels = "kapian";
         m_sr = GetComponent<ScrollRect>();
     }
     void OnEnable()

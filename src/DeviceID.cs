@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class DeviceID
+{
+    public static string Get()
+    {
+        return SystemInfo.deviceUniqueIdentifier;
+    }
+}

@@ -1,0 +1,26 @@
+namespace XHFrameWork
+{
+    /// <summary>
+    /// The one instance of T, made on first use.
+    /// </summary>
+    public abstract class Singleton<T> where T : class, new()
+    {
+        private static T m_instance;
+
+        public static T Instance
+        {
+            get
+            {
+                if (m_instance == null)
+                {
+                    m_instance = new T();
+                }
+                return m_instance;
+            }
+        }
+    }
+}
+
+namespace XHFrameWork.Homepage
+{
+}

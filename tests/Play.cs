@@ -1,0 +1,51 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+namespace Tests
+{
+    /// <summary>Runs the player, as a user would, on a data folder with typed commands.</summary>
+    public static class Play
+    {
+        public static string NewData()
+        {
+            return Directory.CreateTempSubdirectory("undersea-test").FullName;
+        }
+
+        public static string Run(string commands, string net = "wifi", string data = null)
+        {
+            ProcessStartInfo start = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false
+            };
+            foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--data", data ?? NewData(), "--net", net })
+            {
+                start.ArgumentList.Add(arg);
+            }
+            using (Process player = Process.Start(start))
+            {
+                player.StandardInput.Write(commands + "\nquit\n");
+                player.StandardInput.Close();
+                string output = player.StandardOutput.ReadToEnd();
+                player.WaitForExit();
+                return output;
+            }
+        }
+
+        /// <summary>The output from the command that starts with the prefix onwards.</summary>
+        public static string After(string output, string command)
+        {
+            int at = output.LastIndexOf("> " + command, StringComparison.Ordinal);
+            return at < 0 ? string.Empty : output.Substring(at);
+        }
+
+        /// <summary>The tree line of the object, by its name at the start of the line.</summary>
+        public static string Line(string output, string name)
+        {
+            return output.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + " ")) ?? string.Empty;
+        }
+    }
+}
