@@ -619,6 +619,11 @@ public class Viwe : MonoSingleton<Viwe>
 
     public byte[] ConvertPicToBytes(string path)
     {
+        // An empty path is the default picture, as in the share methods.
+        if (path.Equals(string.Empty))
+        {
+            path = Application.persistentDataPath + "/" + 0 + ".png";
+        }
         // The whole file is read in one Read call into a buffer sized to its length.
         System.IO.FileStream fs = new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read);
         fs.Seek(0, System.IO.SeekOrigin.Begin);

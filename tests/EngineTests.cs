@@ -9,13 +9,13 @@ namespace Tests
         {
             string output = Play.Run("wait 0.9\ntree ARCamera\ntree UI\nwait 0.2\ntree ARCamera\ntree UI", "none");
 
-            string early = Play.After(output, "wait 0.9");
-            Assert.StartsWith("ARCamera -", Play.Line(early, "ARCamera"));
-            Assert.Contains("HomepageAnimationWin +", early.Substring(0, early.IndexOf("> wait 0.2")));
-            string late = Play.After(output, "wait 0.2");
-            Assert.StartsWith("ARCamera +", Play.Line(late, "ARCamera"));
-            Assert.Contains("MainWin + MainEvent", late);
-            Assert.DoesNotContain("HomepageAnimationWin", late);
+            string[] camera = Play.Outputs(output, "tree ARCamera");
+            string[] windows = Play.Outputs(output, "tree UI");
+            Assert.StartsWith("ARCamera -", camera[0]);
+            Assert.StartsWith("UI +\n  HomepageAnimationWin +", windows[0]);
+            Assert.StartsWith("ARCamera +", camera[1]);
+            Assert.StartsWith("UI +\n  MainWin + MainEvent", windows[1]);
+            Assert.DoesNotContain("HomepageAnimationWin", windows[1]);
         }
     }
 }

@@ -8,6 +8,10 @@ namespace Tests
     /// <summary>Runs the player, as a user would, on a data folder with typed commands.</summary>
     public static class Play
     {
+        public const string Licensed = "prefs ActivationCode TRY-CODE\n";
+        public const string Begin = "wait 1.2\nclick UI/MainWin/Panel/SortPanel/Begin_But\nwait 1.4\n";
+        public const string Gallery = "wait 1.2\nclick UI/MainWin/Panel/SortPanel/Aquarium_But\n";
+
         public static string NewData()
         {
             return Directory.CreateTempSubdirectory("undersea-test").FullName;
@@ -35,11 +39,10 @@ namespace Tests
             }
         }
 
-        /// <summary>The output from the command that starts with the prefix onwards.</summary>
-        public static string After(string output, string command)
+        /// <summary>What each run of the command printed, up to the next command.</summary>
+        public static string[] Outputs(string output, string command)
         {
-            int at = output.LastIndexOf("> " + command, StringComparison.Ordinal);
-            return at < 0 ? string.Empty : output.Substring(at);
+            return output.Split("> " + command + "\n").Skip(1).Select(s => s.Split("> ")[0]).ToArray();
         }
 
         /// <summary>The tree line of the object, by its name at the start of the line.</summary>

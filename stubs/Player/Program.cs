@@ -100,7 +100,7 @@ public static class Program
                 Pinch(F(c[1]));
                 return;
             case "track":
-                Report(TrackableBehaviour.Track(c[1], c.Length > 2 ? F(c[2]) : 500));
+                Report(TrackableBehaviour.Track(c[1], c.Length > 2 ? F(c[2]) : 400));
                 break;
             case "lose":
                 Report(TrackableBehaviour.Lose(c[1]));
@@ -121,7 +121,7 @@ public static class Program
                 Console.WriteLine("gui: " + string.Join(" | ", Host.GuiShown));
                 return;
             case "add":
-                Host.Create(c[1]).AddComponent(Host.FindType(c[2]));
+                Host.Add(c[1], c[2], c.Skip(3).ToArray());
                 break;
             case "call":
                 Call(c[1], c[2], c.Skip(3).ToArray());
@@ -186,19 +186,27 @@ public static class Program
         Host.Frame();
     }
 
-    /// <summary>Invokes a public method of the object's component, or a static one, as the
-    /// editor's buttons would. An IEnumerator result runs as a coroutine.</summary>
+    /// <summary>Invokes a public method of the object's component, of a singleton's Instance
+    /// (path "-"), or a static one, as the editor's buttons would. An IEnumerator result runs as
+    /// a coroutine. A field or property is read.</summary>
     private static void Call(string path, string target, string[] args)
     {
         int dot = target.LastIndexOf('.');
         Type type = Host.FindType(target.Substring(0, dot));
+        MemberInfo field = type.GetMember(target.Substring(dot + 1)).FirstOrDefault(m => m is FieldInfo || m is PropertyInfo);
+        if (field != null)
+        {
+            object owner = field is FieldInfo f && f.IsStatic || field is PropertyInfo p && p.GetMethod.IsStatic ? null : Object(path).GetComponent(type);
+            Console.WriteLine("= " + Show(field is FieldInfo fi ? fi.GetValue(owner) : ((PropertyInfo)field).GetValue(owner)));
+            return;
+        }
         MethodInfo method = type.GetMethods().First(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length);
-        object self = method.IsStatic ? null : Object(path).GetComponent(type);
+        object self = method.IsStatic ? null : path == "-" ? type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null) : Object(path).GetComponent(type);
         ParameterInfo[] ps = method.GetParameters();
         object[] values = new object[args.Length];
         for (int i = 0; i < args.Length; i++)
         {
-            values[i] = Argument(args[i], ps[i].ParameterType);
+            values[i] = Host.Convert(args[i], ps[i].ParameterType);
         }
         object result = method.Invoke(self, values);
         if (result is IEnumerator routine)
@@ -207,18 +215,13 @@ public static class Program
         }
         else if (method.ReturnType != typeof(void))
         {
-            Console.WriteLine("= " + (result ?? "null"));
+            Console.WriteLine("= " + Show(result));
         }
     }
 
-    private static object Argument(string arg, Type type)
+    private static string Show(object value)
     {
-        if (!typeof(UnityEngine.Object).IsAssignableFrom(type))
-        {
-            return type.IsEnum ? Enum.Parse(type, arg) : Convert.ChangeType(arg, type, Inv);
-        }
-        UnityEngine.Object found = arg.StartsWith("@") ? Resources.Load(arg.Substring(1)) : Object(arg);
-        return found is GameObject go && typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : found;
+        return value == null || value is UnityEngine.Object o && o == null ? "null" : value.ToString();
     }
 
     private static void Tree(Transform t, string indent)
@@ -235,7 +238,10 @@ public static class Program
         }
     }
 
-    private static string Name(UnityEngine.Object o) { return o == null ? "none" : o.name; }
+    private static string Name(UnityEngine.Object o)
+    {
+        return o == null ? "none" : o.name != null ? o.name : o is Texture t ? t.width + "x" + t.height : "unnamed";
+    }
 
     /// <summary>A component's name and its visible state.</summary>
     private static string Describe(Component c)
@@ -244,8 +250,6 @@ public static class Program
         string off = c is Behaviour b && !b.enabled ? " off" : string.Empty;
         switch (c)
         {
-            case RectTransform _:
-                return string.Empty;
             case Transform t:
                 bool moved = t.localPosition != Vector3.zero || t.localScale != Vector3.one || t.localRotation.eulerAngles != Vector3.zero;
                 return moved ? "pos=" + t.localPosition + " rot=" + t.localEulerAngles + " scale=" + t.localScale : string.Empty;
@@ -253,6 +257,8 @@ public static class Program
                 return name + "(" + Name(raw.texture) + off + ")";
             case Image image:
                 return name + "(fill=" + image.fillAmount.ToString("0.00", Inv) + off + ")";
+            case ScrollRect scroll:
+                return name + "(x=" + scroll.horizontalNormalizedPosition.ToString("0.00", Inv) + ")";
             case Toggle toggle:
                 return name + "(" + (toggle.isOn ? "on" : "off") + off + ")";
             case AudioSource audio:
@@ -271,6 +277,8 @@ public static class Program
                 return name + "(" + two._State + ")";
             case PhotosAndVideo pv:
                 return name + "(" + pv._State + ")";
+            case CameraMode _:
+                return name + "(" + CameraDevice.Instance.GetCameraDirection() + ")";
             case Squence squence:
                 return name + "(frame " + squence.m_current + off + ")";
             case AudioController _:

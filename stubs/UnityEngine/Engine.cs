@@ -187,14 +187,7 @@ namespace UnityEngine
             Time.frameCount++;
             Time.deltaTime = Step;
             Time.time = Time.frameCount * Step;
-            foreach (Behaviour mb in Live())
-            {
-                if (!mb.m_started && mb.m_enabledCalled)
-                {
-                    mb.m_started = true;
-                    Call(mb, "Start");
-                }
-            }
+            StartAll();
             Phase("FixedUpdate");
             Phase("Update");
             RunInvokes();
@@ -219,6 +212,23 @@ namespace UnityEngine
             }
             s_endPhase = false;
             DestroyQueued();
+        }
+
+        /// <summary>Starts the new behaviours, and those that their Start calls made.</summary>
+        internal static void StartAll()
+        {
+            List<Behaviour> fresh;
+            while ((fresh = Live().FindAll(b => !b.m_started)).Count > 0)
+            {
+                foreach (Behaviour mb in fresh)
+                {
+                    if (!mb.m_started && mb.m_enabledCalled)
+                    {
+                        mb.m_started = true;
+                        Call(mb, "Start");
+                    }
+                }
+            }
         }
 
         private static void RunInvokes()

@@ -70,21 +70,40 @@ namespace UnityEngine
 
         public static Type FindType(string name) { return PrefabText.FindType(name); }
 
-        /// <summary>The object at the path, made with any missing parents.</summary>
+        /// <summary>The object at the path, made with any missing parents. Under a UI object,
+        /// it is a UI object too.</summary>
         public static GameObject Create(string path)
         {
             GameObject go = Find(path);
             if (go == null)
             {
                 int slash = path.LastIndexOf('/');
-                go = new GameObject(path.Substring(slash + 1));
-                if (slash > 0)
-                {
-                    go.transform.SetParent(Create(path.Substring(0, slash)).transform, false);
-                }
+                Transform parent = slash > 0 ? Create(path.Substring(0, slash)).transform : null;
+                go = new GameObject(path.Substring(slash + 1), false, parent is RectTransform ? typeof(RectTransform) : typeof(Transform));
+                go.transform.SetParent(parent, false);
             }
             return go;
         }
+
+        /// <summary>Adds a component to the object at the path, with Inspector settings in the
+        /// prefab text form, as the editor does. It wakes once its settings are made.</summary>
+        public static Component Add(string path, string type, params string[] settings)
+        {
+            GameObject go = Create(path);
+            Component c = (Component)Activator.CreateInstance(FindType(type), true);
+            c.m_gameObject = go;
+            go.m_components.Add(c);
+            foreach (string s in settings)
+            {
+                int eq = s.IndexOf('=');
+                PrefabText.Set(Find, go, type + "." + s.Substring(0, eq), s.Substring(eq + 1));
+            }
+            Engine.Refresh(go);
+            return c;
+        }
+
+        /// <summary>A value in the prefab text form, as the given type.</summary>
+        public static object Convert(string value, Type type) { return PrefabText.Convert(Find, null, value, type); }
 
         public static void SetTouches(params Touch[] touches)
         {
@@ -96,9 +115,10 @@ namespace UnityEngine
         }
 
         /// <summary>Sends a click to each pointer-click handler on the object, as the event
-        /// system does.</summary>
+        /// system does in a frame, after the new behaviours have started.</summary>
         public static void Click(GameObject go)
         {
+            Engine.StartAll();
             foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>())
             {
                 Catch(() => h.OnPointerClick(new PointerEventData()));
@@ -107,6 +127,7 @@ namespace UnityEngine
 
         public static void Drag(GameObject go, float x)
         {
+            Engine.StartAll();
             foreach (IBeginDragHandler h in go.GetComponents<IBeginDragHandler>())
             {
                 Catch(() => h.OnBeginDrag(new PointerEventData()));
