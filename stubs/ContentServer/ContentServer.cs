@@ -1,10 +1,10 @@
 // Stand-in for the game's content and activation server, on 127.0.0.1 only. At start it builds
 // the packs it serves from the UnderseaWorld table: each fish gets Pic/<ModelName>.png and
 // fish/<ModelName>.assetbundle (a zip of the model prefab that pack 1 uses, a blank picture and
-// silent narration). getSources lists the packs and flags an update where the device installed an
-// older version than the server's own (versions.txt); downloadSource refuses every activation code
-// and hands out the pack's zip, which is served with Range support; installOK records the version
-// that the device installed (installed.txt).
+// five seconds of silent narration). getSources lists the packs and flags an update where the
+// device installed an older version than the server's own (versions.txt); downloadSource refuses
+// every activation code and hands out the pack's zip, which is served with Range support;
+// installOK records the version that the device installed (installed.txt).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,7 +57,7 @@ namespace ContentServer
         private byte[] BuildPack(int pack)
         {
             byte[] picture = File.ReadAllBytes(Path.Combine(m_resources, "5.png"));
-            byte[] silence = new byte[176400];
+            byte[] silence = new byte[441000];
             MemoryStream zip = new MemoryStream();
             using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
             {
@@ -83,7 +83,9 @@ namespace ContentServer
 
         private static void Add(ZipArchive archive, string name, byte[] data)
         {
-            using (Stream s = archive.CreateEntry(name, CompressionLevel.NoCompression).Open())
+            ZipArchiveEntry entry = archive.CreateEntry(name, CompressionLevel.NoCompression);
+            entry.LastWriteTime = new DateTimeOffset(2017, 1, 1, 0, 0, 0, TimeSpan.Zero);
+            using (Stream s = entry.Open())
             {
                 s.Write(data, 0, data.Length);
             }
