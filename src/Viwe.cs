@@ -124,8 +124,6 @@ public class Viwe : MonoSingleton<Viwe>
                             Singleton<MessageCenter>.Instance.SendMessage(message);
                             Server.s_IntroObj.SetActive(true);
 
-                            currentModel.Clear(); //杀死该模型
-
                             IdentifyEvent.instance.m_soundTextObj.gameObject.transform.parent.gameObject.SetActive(true);
 
                             StartCoroutine(CardModel(_model));
@@ -433,6 +431,7 @@ public class Viwe : MonoSingleton<Viwe>
         Server.ShiBieMoXing.Clear();   //限制模型
         IdentifyEvent.instance.m_soundTextObj.texture =null;
         //杀死所有
+        currentModel.Clear(); //杀死该模型
         foreach (Transform t in m_ModelManager)
         {
             Destroy(t.gameObject);
