@@ -117,6 +117,10 @@ public static class Program
                 PlayerPrefs.SetString(c[1], string.Join(" ", c.Skip(2)));
                 break;
             case "gui":
+                if (rest.Length == 0)
+                {
+                    Host.Frame();
+                }
                 Report(rest.Length == 0 || Host.PressGui(rest) ? null : "no button " + rest);
                 Console.WriteLine("gui: " + string.Join(" | ", Host.GuiShown));
                 return;
@@ -201,7 +205,8 @@ public static class Program
             return;
         }
         MethodInfo method = type.GetMethods().First(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length);
-        object self = method.IsStatic ? null : path == "-" ? type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null) : Object(path).GetComponent(type);
+        object self = method.IsStatic ? null : path == "-" ? type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null)
+            : type == typeof(GameObject) ? Object(path) : Object(path).GetComponent(type);
         ParameterInfo[] ps = method.GetParameters();
         object[] values = new object[args.Length];
         for (int i = 0; i < args.Length; i++)
