@@ -201,7 +201,6 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { m_params[name] = value ? 1 : 0; }
         public void SetInteger(string name, int value) { m_params[name] = value; }
-        public bool GetBool(string name) { return Param(name) != 0; }
 
         private int Param(string name)
         {
@@ -319,7 +318,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.Log(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
 
         public static void LogException(Exception e)

@@ -94,17 +94,14 @@ namespace UnityEngine
         private static readonly HttpClient s_client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(20) };
         private AssetBundle m_bundle;
 
-        public string url { get; private set; }
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
         public string text { get { return bytes == null ? string.Empty : Encoding.UTF8.GetString(bytes); } }
 
         public WWW(string url) : this(url, null) { }
 
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             if (!url.StartsWith("http://") && !url.StartsWith("https://"))
             {
                 string path = url.StartsWith("file://") ? url.Substring(7) : url;

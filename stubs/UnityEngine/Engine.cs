@@ -33,7 +33,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float fixedDeltaTime { get { return Engine.Step; } }
         public static int frameCount { get; internal set; }
     }
 

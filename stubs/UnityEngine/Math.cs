@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public static Vector2 zero { get { return new Vector2(0, 0); } }
         public static Vector2 one { get { return new Vector2(1, 1); } }
-        public static Vector2 up { get { return new Vector2(0, 1); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
@@ -51,7 +50,6 @@ namespace UnityEngine
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
@@ -169,7 +167,6 @@ namespace UnityEngine
             return new Vector3(r.x, r.y, r.z);
         }
 
-        public override string ToString() { return eulerAngles.ToString(); }
     }
 
     public struct Color

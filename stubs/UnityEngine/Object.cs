@@ -248,8 +248,6 @@ namespace UnityEngine
         }
 
         public void CancelInvoke() { Engine.s_invokes.RemoveAll(i => i.owner == this); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public enum Space { World, Self }
@@ -266,8 +264,6 @@ namespace UnityEngine
         public int childCount { get { return m_children.Count; } }
         public Transform GetChild(int index) { return m_children[index]; }
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
-
-        public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays)
         {

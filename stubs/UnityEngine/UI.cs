@@ -101,10 +101,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData { }
 
-    public class PointerEventData : BaseEventData
-    {
-        public Vector2 position;
-    }
+    public class PointerEventData : BaseEventData { }
 }
 
 namespace UnityEngine.UI

@@ -117,11 +117,8 @@ namespace Vuforia
         internal bool m_started = true;
         private bool m_initialised = true;
         private CameraDirection m_direction = CameraDirection.CAMERA_BACK;
-        private FocusMode m_focus = FocusMode.FOCUS_MODE_NORMAL;
 
         public CameraDirection GetCameraDirection() { return m_direction; }
-        public FocusMode GetFocusMode() { return m_focus; }
-        public bool IsStarted() { return m_started; }
 
         public bool Init(CameraDirection direction)
         {
@@ -156,9 +153,9 @@ namespace Vuforia
             return true;
         }
 
+        /// <summary>The device camera has every focus mode.</summary>
         public bool SetFocusMode(FocusMode mode)
         {
-            m_focus = mode;
             return true;
         }
     }
