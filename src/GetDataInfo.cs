@@ -416,6 +416,7 @@ public class GetDataInfo : MonoSingleton<GetDataInfo>
                 File.Delete(file);
             }
             Server.Progress = 1;
+            Server.isDownload = false;
             RefreshAquriumData();
             StartCoroutine(InstallCallBack(@"AB_fish0"+abName+"_zmy"));
         }

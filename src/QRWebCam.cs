@@ -36,7 +36,7 @@ public class QRWebCam : MonoSingleton<QRWebCam>
 
     /// <summary>
     /// m_qrS is only assigned in ShowScanWin, so this must follow it. Vuforia restarts before the
-    /// scanned text b is passed on for verification.
+    /// scanned text b is passed on for verification; an empty b (the scan window's close) is not.
     /// </summary>
     public IEnumerator HideScanWin(string b)
     {
@@ -48,7 +48,8 @@ public class QRWebCam : MonoSingleton<QRWebCam>
         Debug.Log("tingzhisaomiaoxiangji.........");
         webCam.SetActive(false);
         Debug.Log("yincangsaomiaoxiangji.........");
-        StartCoroutine(MonoSingleton<GetDataInfo>.instance.QRcodeVerify(b));
+        if (b != string.Empty)
+            StartCoroutine(MonoSingleton<GetDataInfo>.instance.QRcodeVerify(b));
         Debug.Log(b);
         yield return new WaitForEndOfFrame();
 

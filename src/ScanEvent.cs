@@ -17,7 +17,9 @@ public class ScanEvent : MonoBehaviour
     }
     public void closeScanOnClick()
     {
-		// Closing the scanner always returns to the identify window, closing all others.
+		// Closing the scanner hands the camera back, verifies nothing, and always returns to the
+		// identify window, closing all others.
+		StartCoroutine(MonoSingleton<QRWebCam>.instance.HideScanWin(string.Empty));
 		Singleton<UIManager>.Instance.OpenUICloseOthers(EnumUIType.IdentifyWin);
     }
 }

@@ -55,6 +55,7 @@ public class qrcodeScan : MonoBehaviour
 
     public void HideCamera()
     {
+        CancelInvoke("MyDecodeQR");
         myCameraTexture.GetComponent<GUITexture>().enabled = false;
         webCameraTexture.Stop();
     }

@@ -121,8 +121,10 @@ namespace Tests
         {
             string data = Installed();
             File.WriteAllText(Path.Combine(data, "AB_fish02_zmy", "fish", "old.assetbundle"), "old");
-            string output = Play.Run(Play.Gallery + Click + "2\nclick UI/RenewWin/Panel/Image/btn_OK\nwait 0.5\n" + Tile + "2", "wifi", data);
+            string output = Play.Run(Play.Gallery + Click + "3\nclick UI/ChenkDownloadWin/Panel/Image/Button\nclick UI/ClassifyWin/Panel/btn_home\nwait 1\n"
+                + "click UI/MainWin/Panel/SortPanel/Aquarium_But\n" + Click + "2\nclick UI/RenewWin/Panel/Image/btn_OK\nwait 0.5\n" + Tile + "2", "wifi", data);
 
+            Assert.True(File.Exists(Path.Combine(data, "AB_fish03_zmy", "fish", "whale.assetbundle")));
             Assert.Contains("upload -", Play.Outputs(output, Tile + "2")[0]);
             Assert.False(File.Exists(Path.Combine(data, "AB_fish02_zmy", "fish", "old.assetbundle")));
             Assert.True(File.Exists(Path.Combine(data, "AB_fish02_zmy", "fish", "octopus.assetbundle")));
@@ -145,7 +147,7 @@ namespace Tests
             }
             string output = Play.Run(Play.Gallery + Click + "2\ntree ARCamera\ntree ScanCamera\ncamera " + Path.Combine(AppContext.BaseDirectory, "Resources", "5.png")
                 + "\nwait 1.5\ncamera " + qr + "\nwait 0.2\ntree UI\ntree ARCamera\ntree ScanCamera\nwait 0.5\ntree UI\ncall - Server.GetActivationCode\n"
-                + "click UI/ClassifyWin/Panel/btn_home\nclick UI/MainWin/Panel/SortPanel/Begin_But\nwait 1.4\ntrack whale\nclick UI/CheckScanWin/Panel/btn_closeWinScan\ntree UI\n"
+                + "click UI/ClassifyWin/Panel/btn_home\nclick UI/MainWin/Panel/SortPanel/Begin_But\nwait 1.4\ntrack whale\nclick UI/CheckScanWin/Panel/btn_closeWinScan\ntree UI\ntree ARCamera\ntree ScanCamera\nwait 1.5\n"
                 + "prefs ActivationCode STORED\ncall GetDataInfo GetDataInfo.CheckForQRCode\nwait 0.1\ncall - Server.GetActivationCode", "wifi", data);
 
             Assert.StartsWith("ARCamera -", Play.Outputs(output, "tree ARCamera")[0]);
@@ -159,6 +161,9 @@ namespace Tests
             Assert.StartsWith("UI +\n  ClassifyWin", Play.Outputs(output, "tree UI")[1]);
             Assert.Equal("= \n", Play.Outputs(output, "call - Server.GetActivationCode")[0]);
             Assert.StartsWith("UI +\n  IdentifyWin", Play.Outputs(output, "tree UI")[2]);
+            Assert.StartsWith("ARCamera +", Play.Outputs(output, "tree ARCamera")[2]);
+            Assert.StartsWith("ScanCamera -", Play.Outputs(output, "tree ScanCamera")[2]);
+            Assert.Equal(2, output.Split("SCANNED-CODE-7").Length);
             Assert.Equal("= \n", Play.Outputs(output, "call - Server.GetActivationCode")[1]);
         }
 
