@@ -12,7 +12,7 @@ public class Download : MonoSingleton<Download>
         if (GUILayout.Button("Main Assetbundle"))
         {
             Debug.Log(Application.dataPath);
-            StartCoroutine(LoadMainGameObject(Application.dataPath + "/StreamingAssets/HongMoGui.assetbundle"));
+            StartCoroutine(LoadMainGameObject("file://" + Application.streamingAssetsPath + "/HongMoGui.assetbundle"));
         }
     }
 
@@ -22,6 +22,7 @@ public class Download : MonoSingleton<Download>
 
         yield return bundle;
         yield return Instantiate(bundle.assetBundle.mainAsset);
+        bundle.assetBundle.Unload(false);
     }
 
     /// <summary>

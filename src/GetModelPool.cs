@@ -21,7 +21,7 @@ public class GetModelPool : MonoSingleton<GetModelPool> {
         prefabPool.limitAmount = 1;
         prefabPool.limitFIFO = true;
         spawnPool._perPrefabPoolOptions.Add(prefabPool);
-        spawnPool.CreatePrefabPool(spawnPool._perPrefabPoolOptions[spawnPool.Count]);
+        spawnPool.CreatePrefabPool(prefabPool);
 
         Transform obj_t = spawnPool.Spawn(obj.transform, Vector3.zero, Quaternion.identity);
         obj_t.gameObject.SetActive(false);

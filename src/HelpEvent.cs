@@ -32,7 +32,7 @@ public class HelpEvent : MonoBehaviour {
         m_operationOnValueChanged = transform.Find("Panel/Panel/tog_caozuoshouming").GetComponent<Toggle>();
 		m_operationOnValueChanged.onValueChanged.AddListener (operationOnValueChanged);
 
-        m_introduceOnValueChanged = transform.Find("Panel/Panel/tog_caozuoshouming").GetComponent<Toggle>();
+        m_introduceOnValueChanged = transform.Find("Panel/Panel/tog_appjieshao").GetComponent<Toggle>();
 		m_introduceOnValueChanged.onValueChanged.AddListener (introduceOnValueChanged);
 
         m_leftOnClcik = transform.Find("Panel/Tab_ScrollRect/btn_left").GetComponent<Button>();
@@ -114,13 +114,13 @@ public class HelpEvent : MonoBehaviour {
 
     }
     /// <summary>
-    /// Same switching as operationOnValueChanged, so both handlers leave the panels in the same
-    /// state for the same value.
+    /// The mirror of operationOnValueChanged: on shows the introduction and hides the operation
+    /// pages, so both handlers agree whichever toggle of the group changes.
     /// </summary>
     void introduceOnValueChanged(bool arg0)
     {
 		AudioController.PlayMusic("But");
-        if (arg0)
+        if (!arg0)
         {
             Tab_ScrollRect.gameObject.SetActive(true);
             tab_appjieshao.gameObject.SetActive(false);

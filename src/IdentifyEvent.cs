@@ -30,10 +30,10 @@ public class IdentifyEvent : BaseUI
 
 
     /// <summary>
-    /// Replaced by the live component in OnAwake, so other code must not read it before this window
-    /// has awoken.
+    /// Set to the live component in OnAwake and null before, so other code must not read it before
+    /// this window has awoken.
     /// </summary>
-    public static IdentifyEvent instance = new IdentifyEvent();
+    public static IdentifyEvent instance;
     public override EnumUIType GetUIType()
     {
         return EnumUIType.TestOne;

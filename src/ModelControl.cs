@@ -74,6 +74,11 @@ public class ModelControl : MonoBehaviour {
 
         if (Input.touchCount > 1)
         {
+            if (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
+            {
+                m_oPos1 = Input.GetTouch(0).position;
+                m_oPos2 = Input.GetTouch(1).position;
+            }
             if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved)
             {
                 Vector2 oPos1 = Input.GetTouch(0).position;
@@ -122,7 +127,7 @@ public class ModelControl : MonoBehaviour {
                 transform.Rotate(new Vector3(0, deltaX * Time.deltaTime * _xSpeed, 0), Space.World);   
             }           
 
-            m_VerticalAngleCount += deltaY;
+            m_VerticalAngleCount += deltaY * Time.deltaTime * _ySpeed;
             if(m_VerticalAngleCount > _vecticalMinAngle && m_VerticalAngleCount < _verticalMaxAngle)
             {
                 transform.Rotate(new Vector3(deltaY * Time.deltaTime * _ySpeed, 0, 0), Space.Self);

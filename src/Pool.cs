@@ -34,10 +34,10 @@ public class Pool : MonoBehaviour
             }
             else
             {
-                // A destroyed slot is refilled inactive, but the loop has moved past it, so only a
-                // later call can hand it out.
+                // A destroyed slot is refilled and handed out.
                 ObjectPool[i] = Instantiate(ObjectToPool) as GameObject;
-                ObjectPool[i].SetActive(false);
+                ObjectPool[i].SetActive(true);
+                return ObjectPool[i];
             }
         }
         // Null when every slot is active.

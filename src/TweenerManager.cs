@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using DG.Tweening;
 
 public class TweenerManager:MonoBehaviour {
@@ -13,18 +14,18 @@ public class TweenerManager:MonoBehaviour {
 	/// </summary>
 	public void MDOLoacalMoveTo(RectTransform _RT,Vector3 To,float tiem,bool snapping=false,bool AutoKill=false){
 		if (_RT != null) {
-			RightPanelWin_tweener.SetEase (Ease.InOutCubic); 
 			// With snapping true, DOTween rounds the moved values to whole numbers.
 			RightPanelWin_tweener = _RT.DOLocalMove (To, tiem, snapping);
+			RightPanelWin_tweener.SetEase (Ease.InOutCubic); 
 			RightPanelWin_tweener.Play ();
 		}
 	}
 
 	public void MDOLoacalMoveFrom(RectTransform _RT,Vector3 To,float time,bool snapping=false,bool AutoKill=false){
 		if (_RT != null) {
+			RightPanelWin_tweener = _RT.DOLocalMove (To, time, snapping);
 			RightPanelWin_tweener.OnComplete(actionOver);
 			RightPanelWin_tweener.SetEase (Ease.InOutCubic);
-			RightPanelWin_tweener = _RT.DOLocalMove (To, time, snapping);
 			RightPanelWin_tweener.Play ();
 		}
 	}
@@ -34,54 +35,54 @@ public class TweenerManager:MonoBehaviour {
 	/// </summary>
 	public void MDOLoacalRotaTo(RectTransform _RT,Vector3 To,float time,RotateMode rotateMode = RotateMode.Fast,bool AutoKill=false){
 		if (_RT != null) {
+			RightPanelWin_tweener=_RT.DOLocalRotate (To, time, rotateMode);
 			RightPanelWin_tweener.OnComplete(actionOver);
 			RightPanelWin_tweener.SetEase (Ease.InOutCubic);
-			RightPanelWin_tweener=_RT.DOLocalRotate (To, time, rotateMode);
 			RightPanelWin_tweener.Play ();
 		}
 	}
 
 	public void MDOLoacalRotaFrom(RectTransform _RT,Vector3 To,float time,RotateMode rotateMode = RotateMode.Fast,bool AutoKill=false){
 		if (_RT != null) {
+			RightPanelWin_tweener=_RT.DOLocalRotate (To, time, rotateMode);
 			RightPanelWin_tweener.OnComplete(actionOver);
 			RightPanelWin_tweener.SetEase (Ease.InOutCubic);
-			RightPanelWin_tweener=_RT.DOLocalRotate (To, time, rotateMode);
 			RightPanelWin_tweener.Play ();
 		}
 	}
 
 	public void MDOLoacalScaleTo(RectTransform _RT,Vector3 To,float time,Ease _ease=Ease.Unset,bool AutoKill=false){
 		if (_RT != null) {
+			RightPanelWin_tweener=_RT.DOScale(To,time);
 			RightPanelWin_tweener.OnComplete(actionOver);
 			RightPanelWin_tweener.SetEase(_ease);
-			RightPanelWin_tweener=_RT.DOScale(To,time);
 			RightPanelWin_tweener.Play ();
 		}
 	}
 
 	public void MDOLoacalScaleFrom(RectTransform _RT,Vector3 To,float time,Ease _ease = Ease.Unset,bool AutoKill=false){
 		if (_RT != null) {
+			RightPanelWin_tweener=_RT.DOScale(To,time);
 			RightPanelWin_tweener.OnComplete(actionOver);
 			RightPanelWin_tweener.SetEase(_ease);
-			RightPanelWin_tweener=_RT.DOScale(To,time);
 			RightPanelWin_tweener.Play ();
 		}
 	}
 
 	public void MDOLoacalAlphaTo(RectTransform _RT,Vector3 To,float time,CanvasGroup color, string toAlpha,Ease _ease = Ease.Unset,bool AutoKill=false){
 		if (_RT != null) {
+			RightPanelWin_tweener=color.DOFade(float.Parse(toAlpha),time);
 			RightPanelWin_tweener.OnComplete(actionOver);
 			RightPanelWin_tweener.SetEase(_ease);
-			RightPanelWin_tweener=_RT.DOScale(To,time);
 			RightPanelWin_tweener.Play ();
 		}
 	}
 
 	public void MDOLoacalAlphaFrom(RectTransform _RT,Vector3 To,float time,Color color,Ease _ease = Ease.Unset,bool AutoKill=false){
 		if (_RT != null) {
+			RightPanelWin_tweener=_RT.GetComponent<Graphic>().DOFade(color.a,time);
 			RightPanelWin_tweener.OnComplete(actionOver);
 			RightPanelWin_tweener.SetEase(_ease);
-			RightPanelWin_tweener=_RT.DOScale(To,time);
 			RightPanelWin_tweener.Play ();
 		}
 	}

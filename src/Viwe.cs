@@ -61,20 +61,29 @@ public class Viwe : MonoSingleton<Viwe>
         saved = true;
     }
 
+    void OnDestroy()
+    {
+        ScreenshotManager.ScreenshotFinishedSaving -= ScreenshotSaved;
+    }
+
     /// <summary>
     ///  截屏保存完  打开分享窗口
     /// </summary>
     public void PaiZhaoOnClick()
     {
+        saved = false;
         StartCoroutine(ScreenshotManager.Save("HdSJ", "HdSJ", true));
-        // The share window opens after a fixed half second, whether or not ScreenshotSaved has
-        // fired by then; the saved flag is not checked.
+        // The share window opens after half a second, or later, once ScreenshotSaved has fired.
         StartCoroutine(WaitAndPrint(.5f));
     }
 
     private IEnumerator WaitAndPrint(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
+        while (!saved)
+        {
+            yield return null;
+        }
         Singleton<UIManager>.Instance.OpenUI(EnumUIType.IdentifyWin, EnumUIType.SharePicWin);
     }
 
@@ -251,8 +260,8 @@ public class Viwe : MonoSingleton<Viwe>
     //卡模式
     IEnumerator CardModel(string _model)
     {
-        // Tracking the same card again while its model is loaded does nothing, avoiding a reload.
-        if (currentModel.ContainsKey(_model))
+        // Tracking a card whose model is already loaded does nothing, avoiding a reload.
+        if (currentModel.ContainsKey(Server._DictionaryIdentifyList[_model.Trim()].ModelName.Trim()))
         {
             yield return null;
         }
@@ -387,6 +396,8 @@ public class Viwe : MonoSingleton<Viwe>
             yield return StartCoroutine(MonoSingleton<GetAbs>.instance.GetFishInfo(_ModelName, _bao));
             GameObject fishModel = Server.ShiBieMoXing["Model"] as GameObject;
             fishModel = Instantiate(fishModel);
+            currentModel.Clear();
+            currentModel.Add(_model, fishModel);
             fishModel.transform.parent = m_ModelManager;
             fishModel.transform.position = new Vector3(0f, 0.0f, 0f);
             fishModel.transform.localScale = new Vector3(3500, 3500, 3500);   //改大小

@@ -9,7 +9,7 @@ namespace Tests
         public void ACardShowsItsFishAndKeepsItWhenLost()
         {
             string output = Play.Run(Play.Licensed + Play.Begin + "tree ImageTargets/shark\ntrack shark\ntree ImageTargets/shark\ntree ModelManager\ntree UI/IdentifyWin/LeftPanel\ntree Viwe\n"
-                + "wait 0.6\nlose shark\ntree ImageTargets/shark\ntree ARCamera\ntrack shark\ntree ModelManager\nadd ImageTargets/stray Vuforia.ImageTargetBehaviour\n"
+                + "wait 0.6\nlose shark\ntree ImageTargets/shark\ntree ARCamera\ntrack shark\ntree ModelManager\nlose shark\ntrack shark2\ntree ModelManager\nadd ImageTargets/stray Vuforia.ImageTargetBehaviour\n"
                 + "add ImageTargets/stray Vuforia.DefaultTrackableEventHandler\ntrack stray\nwait 0.1\ntree ModelManager");
 
             string[] target = Play.Outputs(output, "tree ImageTargets/shark");
@@ -28,8 +28,9 @@ namespace Tests
             Assert.StartsWith("ARCamera + pos=(0.0, 500.0, 0.0)", Play.Outputs(output, "tree ARCamera")[0]);
             Assert.Equal(4, models[1].Split("\n").Length);
             Assert.Contains("Animator(Appear 0.6", models[1]);
+            Assert.Contains("Animator(Appear 0.6", models[2]);
             Assert.Contains("KeyNotFoundException: The given key 'stray'", output);
-            Assert.Contains("Animator(Appear 0.8", models[2]);
+            Assert.Contains("Animator(Appear 0.8", models[3]);
         }
 
         [Fact]

@@ -71,7 +71,7 @@ namespace Tests
         {
             string data = Play.NewData();
             string photo = "click UI/IdentifyWin/RightPanel/PhotoAndVideo\nclick UI/IdentifyWin/RightPanel/PhotoAndVideo\nclick UI/IdentifyWin/PhotoPanel/btn_photo\nwait 0.6\n";
-            string output = Play.Run(Play.Licensed + Play.Begin + photo + "click UI/SharePicWin/Panel/btn_close\nwait 2.5\n" + photo + "tree UI/SharePicWin/Panel/Photo\n"
+            string output = Play.Run(Play.Licensed + Play.Begin + photo + "wait 2.5\n" + photo + "tree UI/SharePicWin/Panel/Photo\n"
                 + "click UI/SharePicWin/Panel/btn_WeiBo\nclick UI/SharePicWin/Panel/btn_Wechat\nclick UI/SharePicWin/Panel/btn_WechatMoment\nclick UI/SharePicWin/Panel/btn_close\ntree UI", "wifi", data);
 
             Assert.Contains("ScreenshotManager: no camera to take the picture", output);

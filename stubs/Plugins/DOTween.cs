@@ -1,9 +1,10 @@
-// Stand-in for the DOTween tweening library (DG.Tweening): local move, rotate and scale tweens
-// that run over frames with their ease, loops and completion callback. Settings called on a null
-// tweener do nothing, as they are extension methods.
+// Stand-in for the DOTween tweening library (DG.Tweening): local move, rotate, scale and fade
+// tweens that run over frames with their ease, loops and completion callback. Settings called on a
+// null tweener do nothing, as they are extension methods.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace DG.Tweening
 {
@@ -113,6 +114,18 @@ namespace DG.Tweening
         {
             Vector3 start = target.localScale;
             return DOTween.Add(target, duration, k => target.localScale = start + (endValue - start) * k);
+        }
+
+        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
+        {
+            float start = target.alpha;
+            return DOTween.Add(target.transform, duration, k => target.alpha = start + (endValue - start) * k);
+        }
+
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
+        {
+            float start = target.color.a;
+            return DOTween.Add(target.transform, duration, k => target.color.a = start + (endValue - start) * k);
         }
     }
 

@@ -153,10 +153,13 @@ namespace UnityEngine
         public int[] triangles;
     }
 
-    /// <summary>A bundle file is a zip of assets, named as the scripts load them.</summary>
+    /// <summary>A bundle file is a zip of assets, named as the scripts load them. A bundle with the
+    /// same files as one still loaded can't be loaded until that one is unloaded.</summary>
     public class AssetBundle : Object
     {
+        private static readonly HashSet<string> s_loaded = new HashSet<string>();
         private readonly List<KeyValuePair<string, byte[]>> m_entries = new List<KeyValuePair<string, byte[]>>();
+        private string m_files;
 
         internal static AssetBundle FromBytes(byte[] data)
         {
@@ -178,6 +181,12 @@ namespace UnityEngine
                 Debug.LogError("The AssetBundle can't be loaded because it is not a valid bundle.");
                 return null;
             }
+            bundle.m_files = string.Join("|", bundle.m_entries.ConvertAll(e => e.Key));
+            if (!s_loaded.Add(bundle.m_files))
+            {
+                Debug.LogError("The AssetBundle can't be loaded because another AssetBundle with the same files is already loaded.");
+                return null;
+            }
             return bundle;
         }
 
@@ -197,6 +206,7 @@ namespace UnityEngine
 
         public void Unload(bool unloadAllLoadedObjects)
         {
+            s_loaded.Remove(m_files);
             m_entries.Clear();
             m_destroyed = true;
         }

@@ -104,8 +104,12 @@ namespace UnityEngine
         {
             if (!url.StartsWith("http://") && !url.StartsWith("https://"))
             {
-                string path = url.StartsWith("file://") ? url.Substring(7) : url;
-                if (File.Exists(path))
+                string path = url.StartsWith("file://") ? url.Substring(7) : null;
+                if (path == null)
+                {
+                    error = "Malformed URL: " + url;
+                }
+                else if (File.Exists(path))
                 {
                     bytes = File.ReadAllBytes(path);
                 }
